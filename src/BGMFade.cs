@@ -69,6 +69,11 @@ public class BGMFade : MonoBehaviour
 
     public void TransitionToClip(AudioClip new_clip){
         Pause();
-        Invoke("Play(new_clip)", fadeOutTime);
+        StartCoroutine(PlayAfterFadeOut(new_clip));
+    }
+
+    IEnumerator PlayAfterFadeOut(AudioClip new_clip){
+        yield return new WaitForSeconds(fadeOutTime);
+        Play(new_clip);
     }
 }
