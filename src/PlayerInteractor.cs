@@ -44,10 +44,10 @@ public class PlayerInteractor : MonoBehaviour
             return;
         }
 
-        // Spent one-shot triggers show no prompt and cannot be used, but the previous prompt text
-        // is left as it was.
+        // Spent one-shot triggers show no prompt and cannot be used.
         if (interactable.trigger_only_once && interactable.has_triggered)
         {
+            textprompt.text = "";
             return;
         }
 
