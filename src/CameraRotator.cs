@@ -31,6 +31,7 @@ public class CameraRotator : MonoBehaviour
     void Update()
     {
         if(axes == Axis.MouseY){
+            MouseY = Input.GetAxis("Mouse Y");
             MouseY *= sensitivityY;
             rotationY -= MouseY;
             rotationY = Mathf.Clamp(rotationY, minRot, maxRot);
