@@ -13,21 +13,14 @@ public class SensingTests : EngineTest
         return go;
     }
 
-    static Text Interactor()
+    [Fact]
+    public void InteractorPromptsAndTriggersWhatItLooksAtOnceWhenOneShot()
     {
-        var go = Inactive("Camera");
-        var interactor = go.AddComponent<PlayerInteractor>();
-        interactor.textprompt = new GameObject("Prompt").AddComponent<Text>();
+        var interactor = Inactive("Camera").AddComponent<PlayerInteractor>();
+        var prompt = interactor.textprompt = new GameObject("Prompt").AddComponent<Text>();
         interactor.interact_distance = 2f;
         interactor.interactableLayers = 1 << 8;
-        go.SetActive(true);
-        return interactor.textprompt;
-    }
-
-    [Fact]
-    public void InteractorShowsThePromptAndTriggersWhatItLooksAt()
-    {
-        var prompt = Interactor();
+        interactor.gameObject.SetActive(true);
         var door = Box("Door", new Vector3(0f, 0f, 1.5f)).AddComponent<InteractTrigger>();
         door.gameObject.layer = 8;
         int used = 0;
@@ -36,33 +29,21 @@ public class SensingTests : EngineTest
         Assert.Equal("E to interact", prompt.text);
         Input.Press("Interact");
         Engine.Frame();
-        Input.Press("Interact");
-        Engine.Frame();
+        door.trigger_only_once = true;
+        for (int i = 0; i < 3; i++) {
+            Input.Press("Interact");
+            Engine.Frame();
+        }
         Assert.Equal(2, used);
+        Assert.Equal("", prompt.text);
 
+        door.trigger_only_once = door.has_triggered = false;
         door.transform.position = new Vector3(0f, 0f, 3f);
         Engine.Frame();
         Assert.Equal("", prompt.text);
         door.transform.position = new Vector3(0f, 0f, 1.5f);
         door.gameObject.layer = 0;
         Engine.Frame();
-        Assert.Equal("", prompt.text);
-    }
-
-    [Fact]
-    public void SpentOneShotTriggerClearsThePrompt()
-    {
-        var prompt = Interactor();
-        var door = Box("Door", new Vector3(0f, 0f, 1.5f)).AddComponent<InteractTrigger>();
-        door.gameObject.layer = 8;
-        door.trigger_only_once = true;
-        int used = 0;
-        door.onTriggered.AddListener(() => used++);
-        Input.Press("Interact");
-        Engine.Frame();
-        Input.Press("Interact");
-        Engine.Frame();
-        Assert.Equal(1, used);
         Assert.Equal("", prompt.text);
     }
 

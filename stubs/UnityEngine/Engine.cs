@@ -7,9 +7,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
 
-/// <summary>
-/// The host's side of the stand-in: Frame runs frames, Reset gives a clean engine.
-/// </summary>
+// The host's side of the stand-in: Frame runs frames, Reset gives a clean engine.
 public static class Engine
 {
     internal static readonly List<GameObject> objects = new();
@@ -118,9 +116,7 @@ public static class Time
 
 public enum KeyCode { Escape, Minus, Equals }
 
-/// <summary>
-/// Axes stay as the host sets them; buttons and keys pressed by the host last one frame.
-/// </summary>
+// Axes stay as the host sets them; buttons and keys pressed by the host last one frame.
 public static class Input
 {
     static readonly Dictionary<string, float> axes = new();
@@ -186,13 +182,5 @@ public struct Color
 {
     public float r, g, b, a;
 
-    public Color(float r, float g, float b, float a = 1f)
-    {
-        this.r = r;
-        this.g = g;
-        this.b = b;
-        this.a = a;
-    }
-
-    public static Color white => new Color(1f, 1f, 1f);
+    public static Color white => new Color { r = 1f, g = 1f, b = 1f, a = 1f };
 }

@@ -17,9 +17,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.AI
 {
-    /// <summary>
-    /// There is no navigation mesh: every point is reachable in a straight line.
-    /// </summary>
+    // There is no navigation mesh: every point is reachable in a straight line.
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;

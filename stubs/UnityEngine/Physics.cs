@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: plain box physics (axis-aligned boxes, rotation ignored), trigger
-// messages, the camera's viewport and a NavMeshAgent with no navigation mesh. No physics engine.
+// messages and the camera's viewport. No physics engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,10 +35,8 @@ public class BoxCollider : Collider
     internal override Vector3 Size => size;
 }
 
-/// <summary>
-/// A box 1 wide and 2 high. Move stops on the top of a collider that it goes down into; walls and
-/// slopes are not resolved.
-/// </summary>
+// A box 1 wide and 2 high. Move stops on the top of a collider that it goes down into; walls and
+// slopes are not resolved.
 public class CharacterController : Collider
 {
     public bool isGrounded { get; private set; }

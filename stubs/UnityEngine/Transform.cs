@@ -35,8 +35,6 @@ public struct Vector3
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-
-    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
 public static class Mathf
@@ -49,9 +47,7 @@ public static class Mathf
     public static float Sqrt(float f) => MathF.Sqrt(f);
 }
 
-/// <summary>
-/// Position, Euler angles and scale relative to the parent. Euler angles apply z, then x, then y.
-/// </summary>
+// Position, Euler angles and scale relative to the parent. Euler angles apply z, then x, then y.
 public class Transform : Component
 {
     public Vector3 localPosition;
