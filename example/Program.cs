@@ -141,7 +141,7 @@ static class Program
         var body = Make("Player", 0f, 1f, 0f);
         body.tag = "Player";
         body.AddComponent<NavMeshAgent>();
-        Box<PlayerNavMeshScript>(body, 1f, 2f, 1f);
+        var player = Box<PlayerNavMeshScript>(body, 1f, 2f, 1f);
         Make("Main Camera", 0f, 0.5f, 0f, body.transform).AddComponent<Camera>().gameObject.SetActive(true);
         body.SetActive(true);
         var ender = Make("Game ender", 0f, 0f, 0f).AddComponent<LevelEnder>();
@@ -150,7 +150,7 @@ static class Program
         var zone = Box<ZoneTrigger>(Make("End zone", 0f, 1f, 3f), 2f, 2f, 2f, true);
         zone.OnEnter.AddListener(() => { Say("zone entered: the game ends"); ender.Trigger(0.5f); });
         zone.gameObject.SetActive(true);
-        status = () => $"player at z {body.transform.position.z:F0}";
+        status = () => $"player at z {body.transform.position.z:F0}, saved sensitivity {player.sensitivity:F1}";
         Loaded(1);
     }
 
