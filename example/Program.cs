@@ -30,10 +30,10 @@ static class Program
         // Trigger volumes sit on Ignore Raycast, so they block no line of sight.
         if (isTrigger)
             go.layer = LayerMask.NameToLayer("Ignore Raycast");
-        return go.AddComponent<T>();
+        return box as T ?? go.AddComponent<T>();
     }
 
-    static void Ground() => Box<Transform>(Make("Ground", 0f, -5f, 0f), 100f, 10f, 100f).gameObject.SetActive(true);
+    static void Ground() => Box<BoxCollider>(Make("Ground", 0f, -5f, 0f), 100f, 10f, 100f).gameObject.SetActive(true);
 
     static void Say(string line) => Console.WriteLine($"[{Time.time:F2}s] {line}");
 
@@ -42,7 +42,6 @@ static class Program
         level = index;
         levelStart = frame;
         Say($"level {index} loaded");
-        Input.SetAxis("Vertical", 0f);
     }
 
     static EventSequenceEvent Step(float delay, UnityAction action)

@@ -100,7 +100,6 @@ public class EffectsTests : EngineTest
         Assert.True(ender);
         Engine.Frame(1);
         Assert.False(ender);
-        Assert.NotNull(GameObject.FindGameObjectWithTag("Untagged"));
         Assert.Equal("Level 1", GameObject.FindGameObjectWithTag("Untagged").name);
 
         var quitter = new GameObject("Quitter").AddComponent<LevelEnder>();
