@@ -95,11 +95,7 @@ public static class Engine
         }
         if (!(obj is GameObject go) || go.destroyed)
             return;
-        if (go.activeSelf)
-            foreach (var c in go.components.ToList())
-                if (c.awoken && c.Enabled)
-                    c.Send("OnDisable");
-        coroutines.RemoveAll(co => co.owner.gameObject == go);
+        go.SetActive(false);
         invokes.RemoveAll(i => i.owner.gameObject == go);
         objects.Remove(go);
         go.destroyed = true;

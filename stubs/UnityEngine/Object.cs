@@ -137,9 +137,12 @@ public class Component : Object
     {
         var m = this is MonoBehaviour ? Method(message) : null;
         if (m != null)
-            m.Invoke(this, BindingFlags.DoNotWrapExceptions, null,
-                m.GetParameters().Length == 0 ? null : new[] { arg }, null);
+            Call(m, arg);
     }
+
+    // Passes the argument only to a method that takes one.
+    internal object Call(MethodInfo m, object arg) =>
+        m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
 }
 
 public class Behaviour : Component
@@ -184,8 +187,7 @@ public class MonoBehaviour : Behaviour
     // The name form can be stopped by that name later.
     public Coroutine StartCoroutine(string methodName, object value = null)
     {
-        var m = Method(methodName);
-        var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+        var routine = (IEnumerator)Call(Method(methodName), value);
         return Engine.Start(new Coroutine { owner = this, routine = routine, name = methodName });
     }
 
