@@ -45,10 +45,10 @@ public class LookSensor : MonoBehaviour
         // Moves this object to Ignore Raycast so its own collider does not block the controller's
         // line-of-sight checks.
         gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-        LookSensorController controller = Camera.main.GetComponent<LookSensorController>();
+        LookSensorController controller = Camera.main == null ? null : Camera.main.GetComponent<LookSensorController>();
         if(controller == null){
-            // Without a controller on the main camera, the sensor turns itself off and is never
-            // polled.
+            // Without a main camera or a controller on it, the sensor turns itself off and is
+            // never polled.
             this.enabled = false;
             return;
         }

@@ -20,7 +20,8 @@ public class LookSensorController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        foreach(LookSensor s in lookSensors){
+        // Iterates a copy, as an onVisionExit handler may enable or disable a sensor.
+        foreach(LookSensor s in lookSensors.ToArray()){
             bool anyViewPoints = false;
             foreach(Vector3 point in s.points){
                 Vector3 wPoint = s.transform.position + point;
