@@ -67,7 +67,7 @@ public class PlayerScript : MonoBehaviour
         if(can_look){
             RotateCamera();
         }
-        CheckZHeight();
+        CheckYHeight();
     }
 
     void UpdateSize(){
@@ -146,7 +146,7 @@ public class PlayerScript : MonoBehaviour
         cam.transform.localEulerAngles = new Vector3(rotationY, 0, 0);
     }
 
-    void CheckZHeight(){
+    void CheckYHeight(){
         if (transform.position.y < YResetHeight){
             // Falling below YResetHeight puts the player back at the world origin, not at the
             // spawn point.
